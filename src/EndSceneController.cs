@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 /// <summary>
@@ -11,10 +12,15 @@ public class EndSceneController : MonoBehaviour
 
     public Canvas canvas;
     public GameObject dialoguePrefabPtr;
+    public Text scoreText;
 
     private PopupDialogue _dialogue;
     private bool isDialogueOpen = false;
 
+    // GameController writes the score under this key before it loads this scene.
+    void Start() {
+        scoreText.text = PlayerPrefs.GetInt("Score", 0).ToString();
+    }
 
     void Update() {
         if (Input.GetKeyDown(KeyCode.Escape)) {
