@@ -41,11 +41,15 @@ public class OperatorsToggle : MonoBehaviour
         return toggledOperator;
     }
 
+    /// <summary>
+    /// None toggled, and blocked again: every caller goes back to START, where a card comes first.
+    /// </summary>
     public void ResetOperator() {
         toggledOperator = OperatorType.NONE;
         foreach (Toggle toggle in operatorToggles) {
             toggle.isOn = false;
         }
+        SetOperatorBlockerActive(true);
     }
 
     public void SetOperatorBlockerActive(bool active) {

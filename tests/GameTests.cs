@@ -66,6 +66,7 @@ public class GameTests
         Play("click Card3");
         Assert.Equal(new[] { "8", "8", null, "15" }, Cards());
         Assert.Equal("Pick a card", Text("Tips"));
+        Assert.Contains("Plus [off, blocked]", Player.Screen());
     }
 
     [Fact]
